@@ -73,7 +73,6 @@ public class CarManager : MonoBehaviour
 			timeFactor = 0.2f;
 
 		}
-		Text2.GetComponent<UILabel>().text = timer + "";
 		carCounter.GetComponent<UILabel>().text = "0";
 		roadSpeed = 0.001f;
 
@@ -93,6 +92,7 @@ public class CarManager : MonoBehaviour
 			// speed.
 			roadSpeedMin += roadSpeedFactor;
 		}
+		Text2.GetComponent<UILabel>().text = timer + "";
 		GameObject.FindGameObjectWithTag("Road").GetComponent<RoadScroller>().speed = roadSpeed;
 
 
