@@ -110,6 +110,7 @@ public class CarManager : MonoBehaviour
 		}
 		StartCoroutine(ManageCars());
 		Shared.gameSound = true;
+		StartCoroutine(GameObject.FindGameObjectWithTag("SoundManager").GetComponent<SoundScript>().playJumpSound());
 		GameObject.FindGameObjectWithTag("SoundManager").GetComponent<wavwScript>().PlaySound();
 		if (GoogleAnalytics.instance)
 		{
