@@ -69,8 +69,7 @@ public class GameTests
     [Fact]
     public void SavedValueComesBackInANewRunAndAKeyNeverSavedGivesTheDefault()
     {
-        FileIO.SetInt("Level", 4);
-        FileIO.Flush();
+        Save(4);
         var newRun = new AssemblyLoadContext("new run", true).LoadFromAssemblyPath(typeof(FileIO).Assembly.Location);
         var getInt = newRun.GetType("FileHandling.FileIO").GetMethod("GetInt");
         Assert.Equal(4, getInt.Invoke(null, new object[] { "Level", 1 }));
