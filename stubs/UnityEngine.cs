@@ -101,7 +101,7 @@ namespace UnityEngine
         {
             if (activeInHierarchy)
                 foreach (var m in components.OfType<MonoBehaviour>())
-                    m.Call("OnDisable");
+                    m.Live(false);
             destroyed = true;
             components.ForEach(c => c.destroyed = true);
         }
