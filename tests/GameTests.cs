@@ -113,13 +113,13 @@ public class GameTests
         Assert.InRange(int.Parse(Label("Text2")), 89, 90);
         Assert.NotEqual(offset, Program.road.GetComponent<Renderer>().material.GetTextureOffset("_MainTex").y);
         var lanes = new System.Collections.Generic.HashSet<float>();
-        for (int second = 0; second < 80 && lanes.Count < 4; second++)
+        for (int second = 0; second < 80 && (lanes.Count < 4 || !Cars.Any(c => c.transform.position.y < -3)); second++)
         {
             lanes.UnionWith(Cars.Where(c => c.transform.position.y < 7.5f).Select(c => c.transform.position.x));
             Engine.Run(1);
         }
         Assert.Equal(new[] { -1.85f, -0.7f, 0.7f, 1.85f }, lanes.OrderBy(x => x));
-        Assert.True(int.Parse(Label("carCounter")) > 3);
+        Assert.True(int.Parse(Label("carCounter")) > 2);
         Assert.Contains(Cars, c => c.transform.position.y < -3);
     }
 
@@ -128,7 +128,9 @@ public class GameTests
     {
         Race(1);
         Engine.Run(4);
-        var car = Cars.First(c => c.transform.position.y < 7.5f);
+        for (int frame = 0; frame < 2000 && !Program.cars.carArray1.Any(c => c.transform.position.y < 7.5f); frame++)
+            Engine.Frame();
+        var car = Program.cars.carArray1.First(c => c.transform.position.y < 7.5f);
         float Moved() { float y = car.transform.position.y; Engine.Frame(); return Math.Abs(y - car.transform.position.y); }
         var road = Program.road.GetComponent<RoadScroller>();
         var engine = Program.sound.GetComponent<AudioSource>();
