@@ -213,15 +213,10 @@ public class CarManager : MonoBehaviour
 			}
 
 
-			if (freeCar1[j])
+			// Waits while the next car of either pool is still on the road, so no car is sent twice.
+			while (!freeCar1[j] || !freeCar2[k])
 			{
-				freeCar1[j] = false;
-
-			}
-			if (freeCar2[k])
-			{
-				freeCar2[k] = false;
-
+				yield return null;
 			}
 			// Range(2, 25) yields ints 2..24; roughly: multiples of 5, 13 and 17 go to lane two,
 			// multiples of 4 to three, of 3 to four, the rest to lane one.
@@ -311,9 +306,10 @@ public class CarManager : MonoBehaviour
 		if (carXposition == 0.7f || carXposition == 1.85f)
 		{
 			carArray2[carIndex].transform.position = new Vector2(carXposition, 7.5f);
+			freeCar2[carIndex] = false;
 			// The speed argument is unused; the current road speed is read each step, so boosting
 			// affects cars already on the road.
-			for (int i = 0; i < 500; i++)
+			for (int i = 0; i < 500 && carArray2[carIndex].transform.position.y > -7.5f; i++)
 			{
 				yield return new WaitForSeconds(.002f);
 
@@ -324,7 +320,8 @@ public class CarManager : MonoBehaviour
 		else
 		{
 			carArray1[carIndex].transform.position = new Vector2(carXposition, 7.5f);
-			for (int i = 0; i < 1000; i++)
+			freeCar1[carIndex] = false;
+			for (int i = 0; i < 1000 && carArray1[carIndex].transform.position.y > -7.5f; i++)
 			{
 				yield return new WaitForSeconds(.002f);
 
