@@ -62,7 +62,7 @@ public class wavwScript: MonoBehaviour {
         }
         else
         {
-            if (pit > lowPitch)
+            if (!up && pit > lowPitch)
             {
                 pit -= changeFactor;
 
