@@ -64,11 +64,15 @@ public class PlayerController : MonoBehaviour
 
     }
     /// <summary>
-    /// Any collision ends the run: gameState -1 halts spawning and input, and gameSound false ends
-    /// the jump-sound loop.
+    /// A collision during the run ends it: gameState -1 halts spawning and input, and gameSound false
+    /// ends the jump-sound loop. Once the run has ended, a collision does nothing.
     /// </summary>
     void OnCollisionEnter(Collision Enemy)
     {
+        if (Shared.gameState < 0)
+        {
+            return;
+        }
         if (Inters)
         {
             GoogleMobileAdsPlugin.ShowInterstitial();
