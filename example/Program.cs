@@ -148,7 +148,7 @@ public static class Program
         road.AddComponent<RoadScroller>();
         sound = Make("SoundManager", "SoundManager");
         sound.AddComponent<AudioSource>().clip = Clip("engine", 2);
-        sound.AddComponent<wavwScript>();
+        sound.AddComponent<EngineSound>();
         var effects = sound.AddComponent<SoundScript>();
         effects.fireSound = Clip("fire", 1);
         effects.jumpSound = Clip("jump", 1);

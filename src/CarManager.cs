@@ -111,7 +111,7 @@ public class CarManager : MonoBehaviour
 		StartCoroutine(ManageCars());
 		Shared.gameSound = true;
 		StartCoroutine(GameObject.FindGameObjectWithTag("SoundManager").GetComponent<SoundScript>().playJumpSound());
-		GameObject.FindGameObjectWithTag("SoundManager").GetComponent<wavwScript>().PlaySound();
+		GameObject.FindGameObjectWithTag("SoundManager").GetComponent<EngineSound>().PlaySound();
 		if (GoogleAnalytics.instance)
 		{
 			GoogleAnalytics.instance.LogScreen("Playing game " + Shared.gameLevel);
@@ -134,7 +134,7 @@ public class CarManager : MonoBehaviour
 
 
 				bost = true;
-				GameObject.FindGameObjectWithTag("SoundManager").GetComponent<wavwScript>().PitchUp();
+				GameObject.FindGameObjectWithTag("SoundManager").GetComponent<EngineSound>().PitchUp();
 				if (roadSpeed < roadSpeedMax)
 				{
 					roadSpeed = roadSpeed + roadSpeedFactor;
@@ -152,7 +152,7 @@ public class CarManager : MonoBehaviour
 			{
 				if (roadSpeed > roadSpeedMin)
 				{
-					GameObject.FindGameObjectWithTag("SoundManager").GetComponent<wavwScript>().PitchDown();
+					GameObject.FindGameObjectWithTag("SoundManager").GetComponent<EngineSound>().PitchDown();
 					roadSpeed = roadSpeed - roadSpeedFactor;
 					GameObject.FindGameObjectWithTag("Road").GetComponent<RoadScroller>().speed = roadSpeed;
 					road1Speed = road1Speed - road1SpeedFactor;

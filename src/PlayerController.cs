@@ -79,7 +79,7 @@ public class PlayerController : MonoBehaviour
         
         }
 
-        GameObject.FindGameObjectWithTag("SoundManager").GetComponent<wavwScript>().StopSound();
+        GameObject.FindGameObjectWithTag("SoundManager").GetComponent<EngineSound>().StopSound();
         StartCoroutine(GameObject.FindGameObjectWithTag("SoundManager").GetComponent<SoundScript>().playFireSound());
         Debug.Log(" collision Enter");
         Shared.gameState = -1;

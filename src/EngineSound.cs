@@ -2,7 +2,7 @@ using UnityEngine;
 
 
 
-public class wavwScript: MonoBehaviour {
+public class EngineSound: MonoBehaviour {
     bool up = false;
     float pit = 0.5f;
     float lowPitch = 0.5f;
