@@ -12,13 +12,13 @@ public class ButtonClicks : MonoBehaviour
 	/// Holds the level-select panel so the Play button can show it; it stays null until a
 	/// "PanelLevel" object has run Start.
 	/// </summary>
-	static GameObject g;
+	static GameObject levelPanel;
 
 	void Start()
 	{
 		if (gameObject.name.Equals("PanelLevel"))
 		{
-			g = gameObject;
+			levelPanel = gameObject;
 			// The panel hides itself at startup and is shown only by BTNPlay.
 			NGUITools.SetActive(gameObject, false);
 
@@ -118,8 +118,8 @@ public class ButtonClicks : MonoBehaviour
 			{
 				GoogleAnalytics.instance.LogScreen("PlayBTN Clicked");
 			}
-			// Relies on the PanelLevel object having started already; otherwise g is null.
-			NGUITools.SetActive(g, true);
+			// Relies on the PanelLevel object having started already; otherwise levelPanel is null.
+			NGUITools.SetActive(levelPanel, true);
 
 		}
 		else if (gameObject.name.Equals("BTNMenu"))

@@ -5,20 +5,20 @@ public class RoadScroller : MonoBehaviour {
 
 
 	public float speed;
-    float temp;
+    float offset;
 
     void Update()
     {
 
         // Wraps the offset above 1 so it stays small; with a repeating texture the jump is not
         // visible.
-        if (temp > 1f)
+        if (offset > 1f)
         {
-            temp = 0;
+            offset = 0;
         }
         // Speed is added once per frame, so scroll rate depends on frame rate.
-        temp = temp + speed;
-		GetComponent<Renderer>().material.SetTextureOffset("_MainTex", new Vector2(0,temp));
+        offset = offset + speed;
+		GetComponent<Renderer>().material.SetTextureOffset("_MainTex", new Vector2(0,offset));
 
     }
  }
