@@ -301,9 +301,8 @@ public class CarManager : MonoBehaviour
 
 	IEnumerator MoveCar(int carIndex, float carSpeed, float carXposition)
 	{
-		// Exact float compare against the lane constants picks the pool; lane values and these
-		// literals must match.
-		if (carXposition == 0.7f || carXposition == 1.85f)
+		// Exact float compare against the lane constants picks the pool.
+		if (carXposition == lane.three || carXposition == lane.four)
 		{
 			carArray2[carIndex].transform.position = new Vector2(carXposition, 7.5f);
 			freeCar2[carIndex] = false;
