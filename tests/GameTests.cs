@@ -40,11 +40,17 @@ public class GameTests
         FileIO.Flush();
     }
 
+    /// <summary>Runs frames until done holds, for that many frames at the most.</summary>
+    static void RunUntil(Func<bool> done, int frames)
+    {
+        for (int frame = 0; frame < frames && !done(); frame++)
+            Engine.Frame();
+    }
+
     /// <summary>Runs frames until the object of that name shows, for a race's length at the most.</summary>
     static void RunUntilShown(string name)
     {
-        for (int frame = 0; frame < 6000 && !GameObject.Find(name); frame++)
-            Engine.Frame();
+        RunUntil(() => GameObject.Find(name), 6000);
         Assert.True(GameObject.Find(name));
     }
 
@@ -60,8 +66,7 @@ public class GameTests
     /// <summary>Runs until a car is on the road, then puts the player's car on it.</summary>
     static void Crash()
     {
-        for (int frame = 0; frame < 500 && !Cars.Any(c => c.transform.position.y < 7); frame++)
-            Engine.Frame();
+        RunUntil(() => Cars.Any(c => c.transform.position.y < 7), 500);
         Program.player.transform.position = Cars.First(c => c.transform.position.y < 7).transform.position;
         Engine.Frame();
     }
@@ -128,8 +133,7 @@ public class GameTests
     {
         Race(1);
         Engine.Run(4);
-        for (int frame = 0; frame < 2000 && !Program.cars.carArray1.Any(c => c.transform.position.y < 7.5f); frame++)
-            Engine.Frame();
+        RunUntil(() => Program.cars.carArray1.Any(c => c.transform.position.y < 7.5f), 2000);
         var car = Program.cars.carArray1.First(c => c.transform.position.y < 7.5f);
         float Moved() { float y = car.transform.position.y; Engine.Frame(); return Math.Abs(y - car.transform.position.y); }
         var road = Program.road.GetComponent<RoadScroller>();
